@@ -1,0 +1,79 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The host's part: builds each scene the scripts load, out of the real classes in src/, with the
+/// fewest objects that let every script in it run.
+/// </summary>
+public static partial class Scenes
+{
+    public static readonly string[] MenuScenes = { "Splash", "MainMenu", "Settings", "ResetGame", "PerkMenu", "Tutorial", "GameOver" };
+
+    /// <summary>Registers every scene and prefab with the engine.</summary>
+    public static void Register()
+    {
+        Engine.RegisterScene("Splash", Splash);
+        Engine.RegisterScene("MainMenu", () => Menu<MenuScript>("MainMenu", false));
+        Engine.RegisterScene("Settings", () => Menu<Options>("Settings", true));
+        Engine.RegisterScene("ResetGame", () => Menu<ResetGame>("ResetGame", true));
+        Engine.RegisterScene("PerkMenu", () => Menu<PerkMenu>("PerkMenu", true));
+        Engine.RegisterScene("Tutorial", () => Menu<TutorialScript>("Tutorial", false));
+        Engine.RegisterScene("GameOver", GameOver);
+        RegisterMatch();
+    }
+
+    internal static GameObject Obj(string name, Transform parent = null, string tag = null)
+    {
+        var go = new GameObject(name);
+        if (tag != null) go.tag = tag;
+        if (parent != null) go.transform.parent = parent;
+        return go;
+    }
+
+    internal static T Add<T>(GameObject go, Action<T> set = null) where T : Component
+    {
+        T c = go.AddComponent<T>();
+        set?.Invoke(c);
+        return c;
+    }
+
+    /// <summary>Every scene has an object with GetButton, and one with Stats and PerkManager; the
+    /// later copies of the second remove themselves.</summary>
+    static void Common()
+    {
+        Add<GetButton>(Obj("Input"));
+        GameObject stats = Obj("Stats");
+        Add<Stats>(stats);
+        Add<PerkManager>(stats);
+    }
+
+    static Texture2D Blank(string name) => new Texture2D { name = name };
+
+    static void Menu<T>(string name, bool withSound) where T : MonoBehaviour
+    {
+        Common();
+        GameObject menu = Obj(name);
+        Add<T>(menu);
+        if (withSound) Add<AudioSource>(menu);
+    }
+
+    static void Splash()
+    {
+        Common();
+        Add<SplashScript>(Obj("Splash"), s =>
+        {
+            s.image1 = Blank("Splash/image1");
+            s.image2 = Blank("Splash/image2");
+            s.image3 = Blank("Splash/image3");
+            s.image4 = Blank("Splash/image4");
+        });
+    }
+
+    static void GameOver()
+    {
+        Common();
+        Add<GameOverScript>(Obj("GameOver"), g => g.background = Blank("GameOver/picture"));
+    }
+
+    static partial void RegisterMatch();
+}

@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts the game as a new run would: a fresh engine, the scripts' statics as at load, the
+/// host's scenes, and the log captured.</summary>
+public static class TestGame
+{
+    public static StringWriter Log;
+
+    /// <summary>The scripts' static fields as the game loads them.</summary>
+    static readonly (FieldInfo, object)[] initialStatics = typeof(Stats).Assembly.GetTypes()
+        .Where(t => !t.IsGenericTypeDefinition)
+        .SelectMany(t =>
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+            return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly);
+        })
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
+    /// <summary>A first run on a new machine: nothing saved.</summary>
+    public static void Start(string scene)
+    {
+        PlayerPrefs.FilePath = null;
+        Restart(scene);
+    }
+
+    /// <summary>A later run: what was saved is kept.</summary>
+    public static void Restart(string scene)
+    {
+        Engine.Reset();
+        foreach ((FieldInfo field, object value) in initialStatics) field.SetValue(null, value);
+        Log = new StringWriter();
+        Engine.Out = Log;
+        Scenes.Register();
+        Engine.LoadLevelNow(scene);
+    }
+
+    public static void Tap(string input)
+    {
+        Input.Hold(input);
+        Engine.Frame();
+        Input.Release(input);
+        Engine.Frame();
+    }
+
+    /// <summary>Presses and releases the left button at a GUI point (origin top-left).</summary>
+    public static void Click(float x, float guiY)
+    {
+        Input.mousePosition = new Vector3(x, Screen.height - guiY);
+        Tap(Input.Mouse);
+        Engine.Frame();
+    }
+
+    public static T Find<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
+}
