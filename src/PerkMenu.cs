@@ -107,8 +107,8 @@ public class PerkMenu : MonoBehaviour {
 		bonusPic[i,0]  = Resources.Load<Texture2D>("MenuAssets/New5");
 		bonusPic[i,1]  = Resources.Load<Texture2D>("MenuAssets/New10");
 		bonusPic[i,2]  = Resources.Load<Texture2D>("MenuAssets/New15");}
-        // perkUnlocked is static and is allocated only here. ResetGame touches it, so ResetGame
-        // throws a NullReferenceException if no PerkMenu has run Awake yet.
+        // perkUnlocked is static; it is allocated here, and by ResetGame when no PerkMenu has run
+        // Awake yet.
         perkUnlocked = new bool[8,3];
 		for(int j = 0; j < 3; j++){
         for(int i = 0; i < 8; i++){
@@ -182,6 +182,7 @@ public class PerkMenu : MonoBehaviour {
 		PerkManager.playerShieldBonus = 0;
 		PerkManager.aiHealthBonus = 0;
 		PerkManager.baseHealthBonus = 0;
+		if(perkUnlocked == null){perkUnlocked = new bool[8,3];}
         for(int j = 0; j < 3; j++){
         for(int i = 0; i < 8; i++){perkUnlocked[i,j] = false;}}
 		// Saving here makes the wipe persist even if the menu is never closed through Done.
