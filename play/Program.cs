@@ -157,7 +157,7 @@ public class HostConsole
         GameObject go = GameObject.Find(path);
         if (go == null) { output.WriteLine($"No object {path}"); return; }
         output.WriteLine($"{Path(go)} [{go.tag}] at {go.transform.position}");
-        foreach (Component c in go.GetComponentsInChildren<Component>().Where(c => c.gameObject == go))
+        foreach (Component c in go.GetComponentsInChildren<Component>().Where(c => c.gameObject == go && !(c is Transform)))
         {
             output.WriteLine($"  {c.GetType().Name}");
             const BindingFlags flags = BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly;

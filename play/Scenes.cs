@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -26,13 +27,24 @@ public static partial class Scenes
     {
         var go = new GameObject(name);
         if (tag != null) go.tag = tag;
-        if (parent != null) go.transform.parent = parent;
+        if (parent == null) return go;
+        go.transform.parent = parent;
+        go.transform.localPosition = Vector3.zero;
+        go.transform.localRotation = Quaternion.identity;
         return go;
     }
 
+    /// <summary>Adds a component with its inspector values: every sound gets a clip named after its
+    /// field, every effect the prefab of that name, and every layer mask hits everything.</summary>
     internal static T Add<T>(GameObject go, Action<T> set = null) where T : Component
     {
         T c = go.AddComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (f.FieldType == typeof(AudioClip)) f.SetValue(c, new AudioClip { name = f.Name });
+            else if (f.FieldType == typeof(LayerMask)) f.SetValue(c, (LayerMask)(-1));
+            else if (f.FieldType == typeof(ParticleSystem)) f.SetValue(c, Resources.Load<GameObject>(f.Name)?.GetComponent<ParticleSystem>());
+        }
         set?.Invoke(c);
         return c;
     }

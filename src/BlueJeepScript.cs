@@ -157,6 +157,7 @@ public class BlueJeepScript : MonoBehaviour {
 		PreventCameraClipping();
 		ManageEngineSound();
         LimitHeight();
+        PreventFlipping();
     }
 
     void AddTouchControls()

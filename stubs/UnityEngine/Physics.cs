@@ -16,6 +16,9 @@ namespace UnityEngine
         /// <summary>World box: axis-aligned and scaled, not rotated.</summary>
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
+        /// <summary>The centre offset is scaled but not rotated, like the box itself.</summary>
+        internal Vector3 WorldCenter(Vector3 center) => transform.position + Vector3.Scale(center, transform.lossyScale);
+
         internal static Vector3 Abs(Vector3 v) => new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
 
         internal virtual bool Contains(Vector3 p) => bounds.Contains(p);
@@ -51,7 +54,7 @@ namespace UnityEngine
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Abs(Vector3.Scale(size, transform.lossyScale)));
+        public override Bounds bounds => new Bounds(WorldCenter(center), Abs(Vector3.Scale(size, transform.lossyScale)));
     }
 
     /// <summary>A box the host sizes, standing in for the model's mesh.</summary>
@@ -71,13 +74,13 @@ namespace UnityEngine
             }
         }
 
-        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (2 * WorldRadius));
+        public override Bounds bounds => new Bounds(WorldCenter(center), Vector3.one * (2 * WorldRadius));
 
-        internal override bool Contains(Vector3 p) => Vector3.Distance(p, transform.TransformPoint(center)) <= WorldRadius;
+        internal override bool Contains(Vector3 p) => Vector3.Distance(p, WorldCenter(center)) <= WorldRadius;
 
         internal override bool Intersect(Ray ray, out float distance)
         {
-            Vector3 oc = ray.origin - transform.TransformPoint(center);
+            Vector3 oc = ray.origin - WorldCenter(center);
             float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - WorldRadius * WorldRadius;
             float disc = b * b - c;
             distance = 0;

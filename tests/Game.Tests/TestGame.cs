@@ -41,6 +41,29 @@ public static class TestGame
         Engine.LoadLevelNow(scene);
     }
 
+    /// <summary>Opens a mission as a player does: the main menu on that panel (3 is the Intro, 4 is
+    /// Map9, the first mission), then its slide.</summary>
+    public static void StartMission(int panel, Action setup = null)
+    {
+        Start("MainMenu");
+        PlayerPrefs.SetInt("Current Level", panel);
+        Restart("MainMenu");
+        setup?.Invoke();
+        Engine.Run(0.2f);
+        Tap("Menu Select");
+        Tap("Menu Select");
+        if (panel == 3) Tap("Menu Select");
+    }
+
+    /// <summary>Runs the spawn countdown and returns the player's jeep.</summary>
+    public static GameObject SpawnPlayer()
+    {
+        Engine.Run(7.6f);
+        return Player;
+    }
+
+    public static GameObject Player => GameObject.FindGameObjectWithTag("BluePlayer");
+
     public static void Tap(string input)
     {
         Input.Hold(input);
