@@ -37,7 +37,7 @@ public static partial class Scenes
         return go;
     }
 
-    internal static T Box<T>(GameObject go, Vector3 center, Vector3 size, bool enabled = true) where T : BoxCollider =>
+    public static T Box<T>(GameObject go, Vector3 center, Vector3 size, bool enabled = true) where T : BoxCollider =>
         Add<T>(go, c => { c.center = center; c.size = size; c.enabled = enabled; });
 
     internal static MeshRenderer Mesh(GameObject go, bool enabled = true) => Add<MeshRenderer>(go, r => r.enabled = enabled);

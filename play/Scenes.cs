@@ -23,7 +23,7 @@ public static partial class Scenes
         RegisterMatch();
     }
 
-    internal static GameObject Obj(string name, Transform parent = null, string tag = null)
+    public static GameObject Obj(string name, Transform parent = null, string tag = null)
     {
         var go = new GameObject(name);
         if (tag != null) go.tag = tag;
@@ -36,7 +36,7 @@ public static partial class Scenes
 
     /// <summary>Adds a component with its inspector values: every sound gets a clip named after its
     /// field, every effect the prefab of that name, and every layer mask hits everything.</summary>
-    internal static T Add<T>(GameObject go, Action<T> set = null) where T : Component
+    public static T Add<T>(GameObject go, Action<T> set = null) where T : Component
     {
         T c = go.AddComponent<T>();
         foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))

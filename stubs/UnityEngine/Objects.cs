@@ -167,6 +167,9 @@ namespace UnityEngine
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public Component GetComponentInParent(Type type) => gameObject.GetComponentInParent(type);
 
+        /// <summary>Called when the component comes to life in the scene, before any Awake of its own.</summary>
+        internal virtual void Created() { }
+
         /// <summary>Copies this component's state onto a clone; references are passed through map.</summary>
         internal virtual void CopyTo(Component clone, Func<object, object> map)
         {

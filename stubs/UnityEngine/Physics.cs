@@ -257,7 +257,10 @@ namespace UnityEngine
         {
             placed = value;
             if (value) nextPosition = transform.position;
+            else velocity = Vector3.zero;
         }
+
+        internal override void Created() => EnabledChanged(enabled);
 
         public void Stop() => stopped = true;
         public void Resume() => stopped = false;

@@ -62,6 +62,13 @@ public static class TestGame
         return Player;
     }
 
+    /// <summary>Runs frames until the condition holds, for at most that much game time.</summary>
+    public static void RunUntil(Func<bool> condition, float maxSeconds)
+    {
+        for (int i = 0; i < maxSeconds / Engine.FrameTime && !condition(); i++) Engine.Frame();
+        Assert.True(condition());
+    }
+
     public static GameObject Player => GameObject.FindGameObjectWithTag("BluePlayer");
 
     public static void Tap(string input)
