@@ -335,7 +335,7 @@ public class BlueJeepScript : MonoBehaviour {
         	}
         }
     	else { //if turbo is not held
-    		turboMeter += Time.deltaTime / 5f;		
+    		turboMeter = Mathf.Min(turboMeter + Time.deltaTime / 5f, Stats.playerMaxTurbo);
     	}
     }
 

@@ -37,12 +37,12 @@ public class EndGameScript : MonoBehaviour {
 				targetListManager.RedPlayer.GetComponent<RedJeepFire>().enabled = false;
 				targetListManager.RedPlayer.GetComponent<MoveRedJeep>().enabled = false;
 			}
-			// Levels below 3 skip the win analytics; at level 3 rankIndex is -1 and the array read
-			// throws.
+			// Levels below 3 skip the win analytics; level 3, the Intro, has no rank (rankIndex -1),
+			// so each of its wins is sent.
 			int levelIndex = level - 3;
 			if (levelIndex >= 0) {
 				int rankIndex = levelIndex - 1;
-				if (MenuScript.rank [rankIndex] <= 0) {
+				if (rankIndex < 0 || MenuScript.rank [rankIndex] <= 0) {
 					AnalyticsTracker.TrackWin (levelIndex, Time.timeSinceLevelLoad);
 				}
 			}

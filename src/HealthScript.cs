@@ -40,7 +40,7 @@ public class HealthScript : MonoBehaviour
         {
             health = Stats.blueOutpostHealth;
         }
-        if (transform.tag == "RedOutpost")
+        if (transform.tag == "EnemyOutpost")
         {
             health = Stats.redOutpostHealth;
         }

@@ -22,7 +22,7 @@ public class FightTests
     static GameObject JeepAt(Vector3 position)
     {
         GameObject jeep = SpawnPlayer();
-        Object.Destroy(GameObject.FindGameObjectWithTag("RedPlayer"));
+        RemoveRedJeep();
         jeep.transform.position = position;
         Engine.Run(1.1f);
         return jeep;

@@ -69,6 +69,9 @@ public static class TestGame
         Assert.True(condition());
     }
 
+    /// <summary>Takes the red jeep out of the match, so that only what a test puts there fights.</summary>
+    public static void RemoveRedJeep() => UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("RedPlayer"));
+
     public static GameObject Player => GameObject.FindGameObjectWithTag("BluePlayer");
 
     public static void Tap(string input)
