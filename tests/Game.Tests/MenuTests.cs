@@ -226,7 +226,7 @@ public class MenuTests
         Assert.Equal("MenuAssets/tut100", Engine.Gui.Single().content);
         Assert.Equal("Tutorial", Application.loadedLevelName);
         TestGame.Tap("Menu Select");
-        Assert.Contains("Intro", TestGame.Log.ToString());
+        Assert.Equal("Intro", Application.loadedLevelName);
 
         TestGame.Restart("MainMenu");
         TutorialScript.tutNumber = 12;
@@ -234,7 +234,7 @@ public class MenuTests
         Engine.Frame();
         Assert.Equal("MenuAssets/EnemyWarning5", Engine.Gui.Single().content);
         TestGame.Click(10, 10);
-        Assert.Contains("Map16", TestGame.Log.ToString());
+        Assert.Equal("Map16", Application.loadedLevelName);
     }
 
     [Fact]
@@ -259,6 +259,6 @@ public class MenuTests
         TestGame.Start("MainMenu");
         new GameObject("Loader").AddComponent<LoadMap1>();
         Engine.Frame();
-        Assert.Contains("Map3", TestGame.Log.ToString());
+        Assert.Equal("Map3", Application.loadedLevelName);
     }
 }
