@@ -59,8 +59,6 @@ namespace UnityEngine
         Material shared;
         bool ownsMaterial;
 
-        public Material sharedMaterial { get => shared; set { shared = value; ownsMaterial = false; } }
-
         /// <summary>The renderer's own copy of its material, made on first use.</summary>
         public Material material
         {

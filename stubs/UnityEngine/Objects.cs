@@ -67,7 +67,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public int layer;
         public string tag { get => objectTag; set => objectTag = value; }
-        public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Array.Empty<Type>()) { }
@@ -310,8 +309,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         internal IEnumerable<Transform> SelfAndDescendants()

@@ -59,14 +59,12 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
+        public Color normalColor, pressedColor;
         public float colorMultiplier;
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
             normalColor = Color.white,
-            highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1),
             pressedColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1),
-            disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5019608f),
             colorMultiplier = 1,
         };
     }
