@@ -120,11 +120,12 @@ public class MenuTests
     [Fact]
     public void J4_ReopeningTheMenuSelectsTheSavedLevelUnlocksUpToItAndShowsTheRanks()
     {
-        TestGame.Start("MainMenu");
-        PlayerPrefs.SetInt("Current Level", 6);
-        PlayerPrefs.SetInt("rank0", 3);
-        PlayerPrefs.SetInt("rank1", 1);
-        TestGame.Restart("MainMenu");
+        TestGame.Start("MainMenu", () =>
+        {
+            PlayerPrefs.SetInt("Current Level", 6);
+            PlayerPrefs.SetInt("rank0", 3);
+            PlayerPrefs.SetInt("rank1", 1);
+        });
         Engine.Run(0.2f);
         Assert.True(DrawnAt("MenuAssets/RaptorBay", 460));
         Assert.True(DrawnAt("MenuAssets/rank3", 460 - 2 * 432));
@@ -139,13 +140,14 @@ public class MenuTests
     [Fact]
     public void J6_EraseSaveNoReturnsToSettingsAndYesWipesRanksLevelsPerksAndPoints()
     {
-        TestGame.Start("Settings");
-        PlayerPrefs.SetInt("Max Unlocked", 9);
-        PlayerPrefs.SetInt("Current Level", 9);
-        PlayerPrefs.SetInt("rank2", 2);
-        PlayerPrefs.SetInt("points", 4);
-        PlayerPrefs.SetFloat("gunBonus", 10);
-        TestGame.Restart("Settings");
+        TestGame.Start("Settings", () =>
+        {
+            PlayerPrefs.SetInt("Max Unlocked", 9);
+            PlayerPrefs.SetInt("Current Level", 9);
+            PlayerPrefs.SetInt("rank2", 2);
+            PlayerPrefs.SetInt("points", 4);
+            PlayerPrefs.SetFloat("gunBonus", 10);
+        });
         for (int i = 0; i < 4; i++) TestGame.Tap("DownArrow");
         TestGame.Tap("Menu Select");
         Assert.Equal("ResetGame", Application.loadedLevelName);
@@ -173,9 +175,7 @@ public class MenuTests
     [Fact]
     public void J7_PerksAreBoughtTierByTierSavedWithDoneAndLoadedOnTheNextStart()
     {
-        TestGame.Start("PerkMenu");
-        PlayerPrefs.SetInt("points", 7);
-        TestGame.Restart("PerkMenu");
+        TestGame.Start("PerkMenu", () => PlayerPrefs.SetInt("points", 7));
         TestGame.Tap("Menu Right");                                 // missile damage
         for (int i = 0; i < 4; i++) TestGame.Tap("Menu Select");
         Assert.Equal(15f, PerkManager.missileBonus);
@@ -198,9 +198,7 @@ public class MenuTests
     [Fact]
     public void J7_ResetRefundsEveryTierBought()
     {
-        TestGame.Start("PerkMenu");
-        PlayerPrefs.SetInt("points", 5);
-        TestGame.Restart("PerkMenu");
+        TestGame.Start("PerkMenu", () => PlayerPrefs.SetInt("points", 5));
         TestGame.Tap("Menu Select");
         TestGame.Tap("Menu Select");                                // gun 10: 3 points
         TestGame.Tap("Menu Right");
@@ -217,9 +215,7 @@ public class MenuTests
     [Fact]
     public void J8_TheFirstSlideLeadsToASecondThenTheIntroAndOthersToTheirMap()
     {
-        TestGame.Start("MainMenu");
-        TutorialScript.tutNumber = 1;
-        Engine.LoadLevelNow("Tutorial");
+        TestGame.Start("Tutorial", () => TutorialScript.tutNumber = 1);
         Engine.Frame();
         Assert.Equal("MenuAssets/tut1", Engine.Gui.Single().content);
         TestGame.Tap("Menu Select");
@@ -228,9 +224,7 @@ public class MenuTests
         TestGame.Tap("Menu Select");
         Assert.Equal("Intro", Application.loadedLevelName);
 
-        TestGame.Restart("MainMenu");
-        TutorialScript.tutNumber = 12;
-        Engine.LoadLevelNow("Tutorial");
+        TestGame.Restart("Tutorial", () => TutorialScript.tutNumber = 12);
         Engine.Frame();
         Assert.Equal("MenuAssets/EnemyWarning5", Engine.Gui.Single().content);
         TestGame.Click(10, 10);

@@ -24,17 +24,19 @@ public static class TestGame
         .Select(f => (f, f.GetValue(null))).ToArray();
 
     /// <summary>A first run on a new machine: nothing saved.</summary>
-    public static void Start(string scene)
+    public static void Start(string scene, Action setup = null)
     {
         PlayerPrefs.FilePath = null;
-        Restart(scene);
+        Restart(scene, setup);
     }
 
-    /// <summary>A later run: what was saved is kept.</summary>
-    public static void Restart(string scene)
+    /// <summary>A later run: what was saved is kept. The setup runs before the scene loads, as what an
+    /// earlier run saved or the machine's settings.</summary>
+    public static void Restart(string scene, Action setup = null)
     {
         Engine.Reset();
         foreach ((FieldInfo field, object value) in initialStatics) field.SetValue(null, value);
+        setup?.Invoke();
         Log = new StringWriter();
         Engine.Out = Log;
         Scenes.Register();
@@ -45,10 +47,11 @@ public static class TestGame
     /// Map9, the first mission), then its slide.</summary>
     public static void StartMission(int panel, Action setup = null)
     {
-        Start("MainMenu");
-        PlayerPrefs.SetInt("Current Level", panel);
-        Restart("MainMenu");
-        setup?.Invoke();
+        Start("MainMenu", () =>
+        {
+            PlayerPrefs.SetInt("Current Level", panel);
+            setup?.Invoke();
+        });
         Engine.Run(0.2f);
         Tap("Menu Select");
         Tap("Menu Select");
