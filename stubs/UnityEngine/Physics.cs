@@ -168,23 +168,25 @@ namespace UnityEngine
             return hit.collider != null;
         }
 
-        static bool Ignored(Collider a, Collider b) =>
-            ignored.Contains((a, b)) || (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody);
+        static bool Ignored(Collider a, Collider b, Dictionary<Collider, Rigidbody> bodies) =>
+            ignored.Contains((a, b)) || (bodies[a] != null && bodies[a] == bodies[b]);
 
         /// <summary>Moves the bodies, pushes them out of static colliders, then sends enter events for
         /// pairs that started to overlap.</summary>
         internal static void Step(float dt)
         {
             List<Collider> colliders = Colliders();
-            List<Collider> statics = colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
+            // Each collider's body is looked up once a step, not once a pair.
+            Dictionary<Collider, Rigidbody> bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
+            List<Collider> statics = colliders.Where(c => !c.isTrigger && bodies[c] == null).ToList();
             foreach (Rigidbody body in Engine.Objects.SelectMany(o => o.components).OfType<Rigidbody>().Where(r => !r.isKinematic).ToList())
             {
                 if (body.useGravity) body.velocity += gravity * dt;
                 body.velocity *= Math.Max(0, 1 - body.drag * dt);
                 body.transform.position += body.velocity * dt;
-                foreach (Collider own in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == body))
+                foreach (Collider own in colliders.Where(c => !c.isTrigger && bodies[c] == body))
                     foreach (Collider other in statics)
-                        if (!Ignored(own, other)) PushOut(body, own, other);
+                        if (!Ignored(own, other, bodies)) PushOut(body, own, other);
             }
 
             var now = new HashSet<(Collider, Collider)>();
@@ -192,7 +194,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    if ((a.attachedRigidbody == null && b.attachedRigidbody == null) || Ignored(a, b)) continue;
+                    if ((bodies[a] == null && bodies[b] == null) || Ignored(a, b, bodies)) continue;
                     if (!a.bounds.Intersects(b.bounds)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
