@@ -20,6 +20,7 @@ public static partial class Scenes
         Engine.RegisterScene("PerkMenu", () => Menu<PerkMenu>("PerkMenu", true));
         Engine.RegisterScene("Tutorial", () => Menu<TutorialScript>("Tutorial", false));
         Engine.RegisterScene("GameOver", GameOver);
+        Engine.RegisterScene("LoadMap1", () => Menu<LoadMap1>("LoadMap1", false));
         RegisterMatch();
     }
 

@@ -146,7 +146,7 @@ public class BlueAIScript : MonoBehaviour
                 {
                     healthScript.TakeDamage(Stats.blueAIDPS);
                 }
-                hitRay.collider.GetComponent<HealthScript>().TakeDamage(Stats.blueAIDPS);
+                if (hitRay.collider.GetComponent<HealthScript>() != null) hitRay.collider.GetComponent<HealthScript>().TakeDamage(Stats.blueAIDPS);
             }
             if (hitTag.Equals("RedPlayer"))
             {

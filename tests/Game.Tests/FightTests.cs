@@ -121,6 +121,21 @@ public class FightTests
     }
 
     [Fact]
+    public void J19_ABlueUnitFiringAtABuiltRedOutpostDamagesItWithoutAnError()
+    {
+        StartMission(4);
+        SpawnPlayer();
+        RunUntil(() => GameObject.FindGameObjectWithTag("EnemyOutpost")?.GetComponent<SpawnRedAI>().enabled == true, 40);
+        GameObject outpost = GameObject.FindGameObjectWithTag("EnemyOutpost");
+        var unit = (GameObject)Object.Instantiate(Resources.Load<GameObject>("BlueAI"), outpost.transform.position + new Vector3(20, 0, 0), Quaternion.identity);
+        unit.GetComponent<InitBlueAI>().enabled = false;
+        unit.GetComponent<BlueAIScript>().enabled = true;
+        Engine.Run(3);
+        Assert.True(outpost.GetComponent<HealthScript>().health < Stats.redOutpostHealth);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void J20_ArmedTurretsHitAVisibleEnemyOnceASecondAndNeutralOnesHoldFire()
     {
         StartMission(4);

@@ -250,8 +250,7 @@ public class MenuTests
     [Fact]
     public void J10_LoadMap1OpensMap3AsItStarts()
     {
-        TestGame.Start("MainMenu");
-        new GameObject("Loader").AddComponent<LoadMap1>();
+        TestGame.Start("LoadMap1");
         Engine.Frame();
         Assert.Equal("Map3", Application.loadedLevelName);
     }
