@@ -8,8 +8,6 @@ using UnityEngine;
 /// </summary>
 public static partial class Scenes
 {
-    public static readonly string[] MenuScenes = { "Splash", "MainMenu", "Settings", "ResetGame", "PerkMenu", "Tutorial", "GameOver" };
-
     /// <summary>Registers every scene and prefab with the engine.</summary>
     public static void Register()
     {
