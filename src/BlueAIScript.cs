@@ -146,16 +146,16 @@ public class BlueAIScript : MonoBehaviour
                 {
                     healthScript.TakeDamage(Stats.blueAIDPS);
                 }
-                if (hitRay.collider.GetComponent<HealthScript>() != null) hitRay.collider.GetComponent<HealthScript>().TakeDamage(Stats.blueAIDPS);
+                else if (hitRay.collider.GetComponent<HealthScript>() != null) hitRay.collider.GetComponent<HealthScript>().TakeDamage(Stats.blueAIDPS);
             }
             if (hitTag.Equals("RedPlayer"))
             {
                 HealthScript healthScript = hitRay.collider.GetComponentInParent<HealthScript>();
                 if (healthScript != null)
                 {
-                    healthScript.TakeDamage(Stats.blueAIDPS * Time.deltaTime * .9f);
+                    healthScript.TakeDamage(Stats.blueAIDPS);
                 }
-                hitRay.collider.GetComponent<HealthScript>().TakeDamage(Stats.blueAIDPS);
+                else if (hitRay.collider.GetComponent<HealthScript>() != null) hitRay.collider.GetComponent<HealthScript>().TakeDamage(Stats.blueAIDPS);
             }
         }
     }

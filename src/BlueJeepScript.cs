@@ -227,8 +227,8 @@ public class BlueJeepScript : MonoBehaviour {
     public void ActivateSuperBlasters()
     {
         SuperBlastersActive = true;
-        // Each call schedules its own 30 s reset, so a second pickup during the effect does not
-        // extend it; the earlier timer still ends it.
+        // A second pickup during the effect cancels the earlier reset, so it lasts 30 s from then.
+        CancelInvoke("DeactivateSuperBlasters");
         Invoke("DeactivateSuperBlasters", 30.0f);
     }
 
@@ -733,7 +733,7 @@ public class BlueJeepScript : MonoBehaviour {
 		// Forward drive is refused when the x pitch is between 90 and 310 degrees, so forward
 		// force stops on slopes steeper than about 50 degrees; reverse still works.
 		if(acceleration > 0f && rot < 310f && rot > 90f){
-			return;
+			acceleration = 0f;
 		}
 
         // Force is added only below the speed cap, so turbo raises the top speed rather than the

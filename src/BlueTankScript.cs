@@ -64,9 +64,8 @@ public class BlueTankScript : MonoBehaviour {
 		
 		foreach(GameObject target in targetListManager.BlueTargets) {
 			if(target == null) {
-				// A destroyed entry in the list ends the whole search for this frame, so targets
-				// after it are not checked.
-				return; 
+				// A destroyed entry in the list is skipped; the targets after it are still checked.
+				continue; 
 			}
 			if(target.transform.GetComponent<InitializeAI>() != null) {
 				target.transform.GetComponent<InitializeAI>().HideHealthbar(); 
@@ -99,7 +98,7 @@ public class BlueTankScript : MonoBehaviour {
 				foreach(GameObject enemy in enemies) {
 					enemy.transform.GetComponent<InitializeAI>().HideHealthbar();; 
 					}
-				target.transform.GetComponent<InitializeAI>().ShowHealthbar(); 
+				if(target.transform.GetComponent<InitializeAI>() != null) target.transform.GetComponent<InitializeAI>().ShowHealthbar(); 
 				
 				highestLevel = currentDot; 
 			}

@@ -46,17 +46,17 @@ public class CommandIndicator : MonoBehaviour {
 		if (ship == null) {
 			return;
 		}
-		// Neutral outposts are checked after blue ones, so a neutral outpost within 15 units wins
-		// when both are near.
+		// As in CommandTracker, the first blue outpost within 15 units is the local one, and a
+		// neutral outpost only when no blue one is near.
 		foreach (GameObject ourOutpost in GameObject.FindGameObjectsWithTag("BlueOutpost")) {
-			if (Vector3.Distance(ship.transform.position, ourOutpost.transform.position) < 15f) {
+			if (IsGlobal && Vector3.Distance(ship.transform.position, ourOutpost.transform.position) < 15f) {
 				IsGlobal = false;
 				localOutpost = ourOutpost;
 				order = ourOutpost.GetComponent<BlueOutpostScript>().GetOrder();
 			}
 		}
 		foreach (GameObject neuOutpost in GameObject.FindGameObjectsWithTag("NeutralOutpost")) {
-			if (Vector3.Distance(ship.transform.position, neuOutpost.transform.position) < 15f) {
+			if (IsGlobal && Vector3.Distance(ship.transform.position, neuOutpost.transform.position) < 15f) {
 				IsGlobal = false;
 				localOutpost = neuOutpost;
 				order = neuOutpost.GetComponent<NeutralOutpostScript>().GetOrder();

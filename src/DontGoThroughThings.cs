@@ -50,8 +50,9 @@ public class DontGoThroughThings : MonoBehaviour {
 					return; 
 				
 				// Hits on the blue player or untagged objects are ignored, and the rocket keeps
-				// flying.
+				// flying; the next step's ray starts from where it is now.
 				if (hitInfo.collider.tag == "BluePlayer" || hitInfo.collider.tag == "Untagged") {
+					previousPosition = myRigidbody.position;
 					return;
 				}
 

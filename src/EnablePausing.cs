@@ -34,6 +34,7 @@ public class EnablePausing : MonoBehaviour {
 
 		if (Input.GetButtonDown("Pause")) {
 			paused = !paused;
+			touchPaused = false;
 		}
 		
 		// Pausing sets time scale to 0, which also stops GetButton from polling input.

@@ -50,9 +50,8 @@ public class Level2AI : MonoBehaviour {
         movementScript = GetComponent<MoveRedJeep>();
         wheelAnimator = GetComponent<WheelAnimator>();
         sciFiTurret = GetComponent<SciFiTurret>();
-        // Reads BlueGen from the target list even when the fallback tag lookup was used above, so
-        // that list entry must be set.
-        blueGenPos = targetListManager.BlueGen.transform.position;
+        // Reads the generator found above, from the target list or by its tag.
+        blueGenPos = blueGen.position;
         testLoc = redBasePos;
     }
 	

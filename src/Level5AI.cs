@@ -62,9 +62,8 @@ public class Level5AI : MonoBehaviour {
 		wheelAnimator = GetComponent<WheelAnimator>();
 		sciFiTurret = GetComponent<SciFiTurret>();
 
-		// Reads TargetListManager.BlueGen directly, so this throws when generators were found only
-		// through tags.
-		blueGenPos = targetListManager.BlueGen.transform.position;
+		// Reads the generator found above, from the target list or by its tag.
+		blueGenPos = blueGen.position;
 	}
 	
 	void Update(){

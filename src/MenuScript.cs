@@ -216,15 +216,14 @@ public class MenuScript : MonoBehaviour {
                     Vector2 mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
                     if (menuRect[i].Contains(mousePos) && i <= maxUnlocked) {
                         // Panel index minus 4 gives the mission number. Difficulty steps up past
-                        // missions 7, 11 and 16; this threshold is 16 here but 15 in the keyboard
-                        // path.
+                        // missions 7, 11 and 15, as in the keyboard path.
                         int level = i - 4;
                         Stats.redPlayerLevel = 1;
                         if (level > 7)
                             Stats.redPlayerLevel = 1.05f;
                         if (level > 11)
                             Stats.redPlayerLevel = 1.1f;
-                        if (level > 16)
+                        if (level > 15)
                             Stats.redPlayerLevel = 1.15f;
                         if (level > 0)
                             Stats.RecalcStats();

@@ -202,7 +202,7 @@ public class Options : MonoBehaviour
 		if(SelectedMenu == 1){
 			if(GetButton.DPadRight || GetButton.MenuRight) {
 				sVolume++;
-				{ Stats.soundEffectsVolume = sVolume/10; }
+				if(sVolume <= 10){ Stats.soundEffectsVolume = sVolume/10; }
 				if(sVolume <= 10){
 					GetComponent<AudioSource>().PlayOneShot(clickSFX, Stats.soundEffectsVolume); 
 				}
@@ -222,16 +222,15 @@ public class Options : MonoBehaviour
 		if(SelectedMenu == 2){
 			if(GetButton.DPadRight || GetButton.MenuRight) {
 				mVolume++;
-				// Stats is written before clamping, so one step past the end can store 1.1 or -0.1
-				// for this frame.
-				Stats.musicVolume = mVolume/10;
+				// Stats is written only within 0 to 10 steps, so a step past either end keeps 1 or 0.
+				if(mVolume <= 10){ Stats.musicVolume = mVolume/10; }
 				if(mVolume <= 10){
 					GetComponent<AudioSource>().PlayOneShot(clickSFX, Stats.soundEffectsVolume); 
 				}
 			}
 			if(GetButton.DPadLeft || GetButton.MenuLeft) {
 				mVolume--;
-				Stats.musicVolume = mVolume/10;
+				if(mVolume >= 0){ Stats.musicVolume = mVolume/10; }
 				if(mVolume >= 0){
 					GetComponent<AudioSource>().PlayOneShot(clickSFX, Stats.soundEffectsVolume); 
 				}
@@ -243,14 +242,14 @@ public class Options : MonoBehaviour
 		if(SelectedMenu == 3){
 			if(GetButton.DPadRight || GetButton.MenuRight) {
 				vVolume++;
-				Stats.voiceVolume = vVolume/10;
+				if(vVolume <= 10){ Stats.voiceVolume = vVolume/10; }
 				if(vVolume <= 10){
 					GetComponent<AudioSource>().PlayOneShot(clickSFX, Stats.soundEffectsVolume); 
 				}
 			}
 			if(GetButton.DPadLeft || GetButton.MenuLeft) {
 				vVolume--;
-				Stats.voiceVolume = vVolume/10;
+				if(vVolume >= 0){ Stats.voiceVolume = vVolume/10; }
 				if(vVolume >= 0){
 					GetComponent<AudioSource>().PlayOneShot(clickSFX, Stats.soundEffectsVolume); 
 				}

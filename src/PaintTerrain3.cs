@@ -32,7 +32,7 @@ public class PaintTerrain3 : MonoBehaviour {
 				{
 					splat[1] = 1;
 				}
-				else if(const1 < 1f && const1 > 0.05f)
+				else if(const1 <= 1f && const1 > 0.05f)
 				{
 					// Between 0.05 and 1, layer 1 weight equals the height, e.g. 0.4 gives 40
 					// percent layer 1.
@@ -45,7 +45,6 @@ public class PaintTerrain3 : MonoBehaviour {
 					splat[0] = 1;
 				}
 				
-				// Height exactly 1.0 matches no branch, leaving z at 0 for that cell.
 				float z = splat.Sum();
 				
 				for (int i = 0; i < terrainData.alphamapLayers; i++)

@@ -27,7 +27,7 @@ public class PaintTerrain4 : MonoBehaviour
                 var steepness  = terrainData.GetSteepness(normX, normY);
                 var terrainLerp = new float[terrainData.alphamapLayers];
 
-                if (posY > 2.2f)
+                if (posY >= 2.2f)
                 {
                     terrainLerp[2] = 1f;
                 }
@@ -39,7 +39,7 @@ public class PaintTerrain4 : MonoBehaviour
                     terrainLerp[1] = 1f - lerpValue;
                     terrainLerp[2] = lerpValue;
                 }
-                if (posY < 2f && posY > 0.05f)
+                if (posY <= 2f && posY > 0.05f)
                 {
                     // Spreads layer 0 into layer 1 over heights 0.05 to 2. A height of 1.025 gives
                     // 0.5.

@@ -35,8 +35,8 @@ public class PaintTerrain5 : MonoBehaviour
                 if (posY > 6.1f && posY < 8.1)
                 {
                     // Layer 2 rises as the height goes above 6.1. For example, a height of 7.1
-                    // gives 0.25, so the weights are 0.75 for layer 1 and 0.25 for layer 2.
-                    var lerpValue = ((posY - 6.1f) / 4f);
+                    // gives 0.5, so the weights are 0.5 for layer 1 and 0.5 for layer 2.
+                    var lerpValue = ((posY - 6.1f) / 2f);
                     terrainLerp[1] = 1f - lerpValue;
                     terrainLerp[2] = lerpValue;
                 }

@@ -70,11 +70,12 @@ public class RedJeepFire : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Boost lasts 30 seconds; calling again while active schedules a second deactivation, so the
-	/// earlier timer still ends it.
+	/// Boost lasts 30 seconds; calling again while active cancels the earlier deactivation, so it
+	/// lasts 30 seconds from the new call.
 	/// </summary>
 	public void ActivateSuperBlasters () {
 		SuperBlastersActive = true;
+		CancelInvoke("DeactivateSuperBlasters");
 		Invoke("DeactivateSuperBlasters", 30f);
 	}
 
@@ -172,10 +173,11 @@ public class RedJeepFire : MonoBehaviour {
 		playSound = false;
 		if (target == null) {return;}
 		// A newly acquired target holds fire for 0.9 s; switching targets within that time
-		// schedules another RemoveSafety, which may clear the safety early.
+		// cancels the earlier RemoveSafety, so the new target gets its full 0.9 s.
 		if (previousTarget != target) {
 			previousTarget = target;
 			safetyOn = true;
+			CancelInvoke("RemoveSafety");
 			Invoke("RemoveSafety", 0.9f);
 		}
 		if (safetyOn) {return;}

@@ -77,6 +77,7 @@ public class RedPlayerFire : MonoBehaviour {
 		if (previousTarget != target) {
 			previousTarget = target;
 			safetyOn = true;
+			CancelInvoke("RemoveSafety");
 			Invoke("RemoveSafety", 0.9f);
 		}
 		// Reload is checked before the safety so a target switch still starts its 0.9 s safety.

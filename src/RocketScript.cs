@@ -103,13 +103,13 @@ public class RocketScript : MonoBehaviour {
 		else
 		{
 			// Red explosions are only heard within 30 units of the blue player. Volume falls off
-			// linearly: at dist 20 and volume 1 it is 10 × 0.9 = 9.
+			// linearly: at dist 20 and volume 1 it is 10/30 × 0.9 = 0.3.
 			if (targetListManager.BluePlayer!=null)
 			{
 				float dist = Vector3.Distance(targetListManager.BluePlayer.transform.position, transform.position);
 				if (dist < 30)
 				{
-					AudioSource.PlayClipAtPoint(boom, transform.position, (30-dist)*Stats.soundEffectsVolume*0.9f);
+					AudioSource.PlayClipAtPoint(boom, transform.position, (30-dist)/30*Stats.soundEffectsVolume*0.9f);
 				}
 			}
 		}

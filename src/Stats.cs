@@ -92,9 +92,7 @@ public class Stats : MonoBehaviour {
 		playerDPS = 60 * (1+PerkManager.gunBonus / 100.0f);
 		playerMissileDamage = 200 * (1+PerkManager.missileBonus / 100.0f);
 		blueAIDPS = 60 * (1+PerkManager.aiDamageBonus / 100.0f);
-		// The turret base here is 40, while RecalcStats uses 35, so the value depends on which ran
-		// last.
-		blueTurretDPS = 40 * (1+ PerkManager.turretBonus / 100.0f);
+		blueTurretDPS = 35 * (1+ PerkManager.turretBonus / 100.0f);
 		playerHealth = 1500 * (1+ PerkManager.playerHealthBonus / 100.0f);
 		playerMaxShields = 250 * (1+PerkManager.playerShieldBonus / 100.0f);
 		blueAIHealth = 1000 * (1+PerkManager.aiHealthBonus / 100.0f);
@@ -103,7 +101,7 @@ public class Stats : MonoBehaviour {
 		redGunDPS = 60 * redPlayerLevel;
 		redPlayerMissileDamage = 200 * redPlayerLevel;
 		redAIDPS = 60* redPlayerLevel;
-		redTurretDPS = 40* redPlayerLevel;
+		redTurretDPS = 35* redPlayerLevel;
 		redPlayerHealth = 1500* redPlayerLevel;
 		redPlayerMaxShields = 250* redPlayerLevel;
 		redAIHealth = 1000 *redPlayerLevel;

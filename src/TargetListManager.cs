@@ -63,7 +63,7 @@ public class TargetListManager : MonoBehaviour {
 		{
 			if (AI == null)
 			{
-				return;
+				continue;
 			}
 			AI.GetComponent<BlueAIScript>().enabled = false;
 			AI.GetComponent<MoveBlueAI>().enabled = false;
@@ -74,7 +74,7 @@ public class TargetListManager : MonoBehaviour {
 		{
 			if (AI == null)
 			{
-				return;
+				continue;
 			}
 			AI.GetComponent<RedAIScript>().enabled = false;
 			AI.GetComponent<MoveRedAI>().enabled = false;

@@ -59,7 +59,7 @@ public class VoiceManager : MonoBehaviour {
 		}
 
 		//dont let there be too many says backlogged
-		if (Backlog.Count > 5) 
+		while (Backlog.Count > 5) 
 		{
 			Backlog.RemoveAt(5);
 		}

@@ -201,6 +201,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
 
         /// <summary>A MonoBehaviour's clone gets its serialized fields only, as in the engine.</summary>
         internal override void CopyTo(Component clone, Func<object, object> map)

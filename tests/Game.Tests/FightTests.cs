@@ -135,6 +135,31 @@ public class FightTests
         Assert.Empty(Engine.Errors);
     }
 
+    /// <summary>A blue unit from the prefab with its AI on, standing where it is put.</summary>
+    static void BlueUnit(Vector3 position)
+    {
+        var unit = (GameObject)Object.Instantiate(Resources.Load<GameObject>("BlueAI"), position, Quaternion.identity);
+        unit.GetComponent<InitBlueAI>().enabled = false;
+        unit.GetComponent<BlueAIScript>().enabled = true;
+    }
+
+    [Fact]
+    public void J19_ABlueUnitsShotDealsItsDamageOnceToARedUnitAndToTheRedJeep()
+    {
+        StartMission(4);
+        SpawnPlayer();
+        GameObject red = GameObject.FindGameObjectWithTag("RedPlayer");
+        red.GetComponent<NavMeshAgent>().enabled = false;
+        HealthScript jeep = red.GetComponent<HealthScript>();
+        float full = jeep.health + jeep.shield;
+        HealthScript enemy = RedUnit(new Vector3(0, 0, 60));
+        BlueUnit(red.transform.position + new Vector3(20, 0, 0));
+        BlueUnit(new Vector3(20, 0, 60));
+        RunUntil(() => enemy.health < 1000 && jeep.health + jeep.shield < full, 4);
+        Assert.Equal(1000 - Stats.blueAIDPS, enemy.health);
+        Assert.Equal(full - Stats.blueAIDPS, jeep.health + jeep.shield, 3);
+    }
+
     [Fact]
     public void J20_ArmedTurretsHitAVisibleEnemyOnceASecondAndNeutralOnesHoldFire()
     {
@@ -253,7 +278,17 @@ public class FightTests
             Scenes.Add<BlueTankScript>(blue);
         });
         HealthScript enemy = RedUnit(new Vector3(60, 0, 20));
+        // The red jeep, which has no unit health bar, in front of the unit; once it is destroyed the
+        // unit behind its entry in the list is taken.
+        GameObject redJeep = GameObject.FindGameObjectWithTag("RedPlayer");
+        redJeep.GetComponent<MoveRedJeep>().enabled = false;
+        redJeep.transform.position = new Vector3(70, 0, 20);
         Engine.Run(1.1f);
+        Assert.Equal(redJeep.transform, blue.GetComponent<TankAnimator>().target);
+        RemoveRedJeep();
+        Engine.Frames(2);
+        Assert.Equal(enemy.transform, blue.GetComponent<TankAnimator>().target);
+        Assert.Empty(Engine.Errors);
         Tap("R");
         Assert.Equal(1000 - 200, enemy.health);
         Tap("Z");

@@ -262,7 +262,22 @@ public class MatchTests
         Tap("Pause");
         Tap("Pause");
         Assert.Equal(1, Time.timeScale);
+
+        // The on-screen button pauses without the menu; the Pause button afterwards shows it again.
+        Input.Touch();
+        Engine.Frame();
+        var pauseButton = GameObject.Find("PauseButton").GetComponent<Button>();
+        for (int press = 0; press < 2; press++)
+        {
+            pauseButton.Press();
+            Engine.Frames(2);
+            pauseButton.Release();
+            Engine.Frame();
+            Assert.Equal(press == 0 ? 0 : 1, Time.timeScale);
+            Assert.DoesNotContain(Engine.Gui, d => d.content == "Unpause");
+        }
         Tap("Pause");
+        Assert.Contains(Engine.Gui, d => d.content == "Unpause");
         Tap("DownArrow");
         Tap("Menu Select");
         Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -328,7 +343,7 @@ public class MatchTests
     [InlineData("PaintTerrain4", 1.025f, 0.5f, 0.5f, 0f)]
     [InlineData("PaintTerrain4", 2.1f, 0f, 0.5f, 0.5f)]
     [InlineData("PaintTerrain5", 5f, 0.5f, 0.5f, 0f)]
-    [InlineData("PaintTerrain5", 7.1f, 0f, 0.75f, 0.25f)]
+    [InlineData("PaintTerrain5", 7.1f, 0f, 0.5f, 0.5f)]
     [InlineData("PaintTerrain6", 1.5f, 0.5f, 0.5f, 0f)]
     [InlineData("PaintTerrain6", 4.55f, 0f, 0.5f, 0.5f)]
     [InlineData("PaintTerrainStandard", 1.225f, 0.5f, 0.5f, 0f)]
