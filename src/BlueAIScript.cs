@@ -167,7 +167,7 @@ public class BlueAIScript : MonoBehaviour
     void ManageSound()
     {
         if (Stats.soundEffectsVolume == 0) return;
-        if (audioSource2.isPlaying) audioSource2.Play();
+        if (!audioSource2.isPlaying) audioSource2.Play();
         int numberFiring = 0;
         int numberNearby = 0;
         if (targetListManager.BluePlayer == null) return;

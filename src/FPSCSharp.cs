@@ -34,7 +34,7 @@ public class FPSCSharp : MonoBehaviour
 	{
 		timeLeft -= Time.deltaTime;
 		// Adds instantaneous frames per second, scaled by time scale so a paused game reads 0.
-		accum += Time.timeScale / Time.deltaTime;
+		accum += Time.deltaTime > 0 ? Time.timeScale / Time.deltaTime : 0;
 		++frames;
 		if (timeLeft <= 0.0)
 		{

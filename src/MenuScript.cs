@@ -225,7 +225,7 @@ public class MenuScript : MonoBehaviour {
                             Stats.redPlayerLevel = 1.1f;
                         if (level > 15)
                             Stats.redPlayerLevel = 1.15f;
-                        if (level > 0)
+                        if (i > 2)
                             Stats.RecalcStats();
 
                         switch (i) {

@@ -38,7 +38,7 @@ public class PaintTerrain : MonoBehaviour {
 				if(const1 < 5.95f && const1 >= 0.05f){
 					// Between 0.05 and 5.95 the mix blends linearly, e.g. height 2.95 gives half
 					// layer 1 and half layer 2.
-					float x1 = (const1/5.9f);
+					float x1 = Mathf.Clamp01(const1/5.9f);
 					splat[2] = 1 - x1;
 					splat[1] = x1;
 				}

@@ -179,7 +179,7 @@ public class RedAIScript : MonoBehaviour {
 		if (Stats.soundEffectsVolume == 0f) { 
 			return;
 		}
-		if (audioSource2.isPlaying){
+		if (!audioSource2.isPlaying){
 			audioSource2.Play();
 		}
 

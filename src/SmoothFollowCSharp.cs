@@ -23,7 +23,7 @@ public class SmoothFollowCSharp : MonoBehaviour {
 		height = 0.45f;
 		origDistance = distance;
 		//set my viewmode
-		viewMode = PlayerPrefs.GetInt("viewMode");
+		viewMode = PlayerPrefs.GetInt("viewMode", 1);
 		if (viewMode == 1)
 		{
 			distance = 3.5f;

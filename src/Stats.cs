@@ -116,11 +116,11 @@ public class Stats : MonoBehaviour {
 		}	
 		
 		//load persisted option values
-		if (PlayerPrefs.GetFloat("soundVolume") != 0)
+		if (PlayerPrefs.HasKey("soundVolume"))
 		    soundEffectsVolume = PlayerPrefs.GetFloat("soundVolume");
-		if (PlayerPrefs.GetFloat("musicVolume") != 0)
+		if (PlayerPrefs.HasKey("musicVolume"))
 		    musicVolume = PlayerPrefs.GetFloat("musicVolume");
-		if (PlayerPrefs.GetFloat("voiceVolume") != 0)
+		if (PlayerPrefs.HasKey("voiceVolume"))
 		    voiceVolume = PlayerPrefs.GetFloat("voiceVolume");
 	}
 	

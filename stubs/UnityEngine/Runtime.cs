@@ -143,8 +143,9 @@ namespace UnityEngine
             File.WriteAllLines(file, values.Select(kv => kv.Key + "\t" + kv.Value));
         }
 
-        public static int GetInt(string key) =>
-            values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : 0;
+        public static bool HasKey(string key) => values.ContainsKey(key);
+        public static int GetInt(string key, int defaultValue = 0) =>
+            values.TryGetValue(key, out string v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         public static float GetFloat(string key) =>
             values.TryGetValue(key, out string v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0;
         public static void SetInt(string key, int value) { values[key] = value.ToString(CultureInfo.InvariantCulture); Save(); }

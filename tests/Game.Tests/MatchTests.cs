@@ -154,12 +154,11 @@ public class MatchTests
 
         var follow = Camera.main.GetComponent<SmoothFollowCSharp>();
         Tap("Toggle View");
-        Assert.Equal((3.5f, 1), (follow.GetOrigDistance(), PlayerPrefs.GetInt("viewMode")));
-        Tap("Toggle View");
         Assert.Equal((4f, 2), (follow.GetOrigDistance(), PlayerPrefs.GetInt("viewMode")));
         Tap("Toggle View");
         Assert.Equal((0.85f, 3), (follow.GetOrigDistance(), PlayerPrefs.GetInt("viewMode")));
         Tap("Toggle View");
+        Assert.Equal((3.5f, 1), (follow.GetOrigDistance(), PlayerPrefs.GetInt("viewMode")));
         Tap("Toggle View");
         Assert.Equal(4f, follow.distance);
 
