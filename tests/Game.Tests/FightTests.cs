@@ -120,6 +120,14 @@ public class FightTests
         Assert.DoesNotContain(unit, Lists.BlueAI);
     }
 
+    /// <summary>A blue unit from the prefab with its AI on, standing where it is put.</summary>
+    static void BlueUnit(Vector3 position)
+    {
+        var unit = (GameObject)Object.Instantiate(Resources.Load<GameObject>("BlueAI"), position, Quaternion.identity);
+        unit.GetComponent<InitBlueAI>().enabled = false;
+        unit.GetComponent<BlueAIScript>().enabled = true;
+    }
+
     [Fact]
     public void J19_ABlueUnitFiringAtABuiltRedOutpostDamagesItWithoutAnError()
     {
@@ -127,20 +135,10 @@ public class FightTests
         SpawnPlayer();
         RunUntil(() => GameObject.FindGameObjectWithTag("EnemyOutpost")?.GetComponent<SpawnRedAI>().enabled == true, 40);
         GameObject outpost = GameObject.FindGameObjectWithTag("EnemyOutpost");
-        var unit = (GameObject)Object.Instantiate(Resources.Load<GameObject>("BlueAI"), outpost.transform.position + new Vector3(20, 0, 0), Quaternion.identity);
-        unit.GetComponent<InitBlueAI>().enabled = false;
-        unit.GetComponent<BlueAIScript>().enabled = true;
+        BlueUnit(outpost.transform.position + new Vector3(20, 0, 0));
         Engine.Run(3);
         Assert.True(outpost.GetComponent<HealthScript>().health < Stats.redOutpostHealth);
         Assert.Empty(Engine.Errors);
-    }
-
-    /// <summary>A blue unit from the prefab with its AI on, standing where it is put.</summary>
-    static void BlueUnit(Vector3 position)
-    {
-        var unit = (GameObject)Object.Instantiate(Resources.Load<GameObject>("BlueAI"), position, Quaternion.identity);
-        unit.GetComponent<InitBlueAI>().enabled = false;
-        unit.GetComponent<BlueAIScript>().enabled = true;
     }
 
     [Fact]
