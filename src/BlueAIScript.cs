@@ -105,9 +105,7 @@ public class BlueAIScript : MonoBehaviour
             muzzleFlashTimer = 0;
             if (target != null)
             {
-                Vector3 temp = BarrelTip.rotation.eulerAngles;
-                temp = new Vector3(temp.x, temp.y, temp.z);
-                Quaternion rot = Quaternion.Euler(temp);
+                Quaternion rot = Quaternion.Euler(BarrelTip.rotation.eulerAngles);
                 ParticleSystem flash = Instantiate(MuzzleFlash, BarrelTip.position, rot) as ParticleSystem;
                 flash.transform.parent = transform;
             }

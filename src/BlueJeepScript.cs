@@ -488,16 +488,11 @@ public class BlueJeepScript : MonoBehaviour {
 			//Use two barrels per jeep
 			if(zoomLevel == 0){
 				ParticleSystem Flash;
-				Vector3 originalPoint = t1.rotation.eulerAngles;
-				// Rebuilding the Euler angles leaves the rotation the same as the barrel's own.
-				Vector3 rotationVector = new Vector3(originalPoint.x, originalPoint.y, originalPoint.z);
-				Quaternion finalRotation  = Quaternion.Euler(rotationVector);
+				Quaternion finalRotation  = Quaternion.Euler(t1.rotation.eulerAngles);
 				Flash = Instantiate(MuzzleFlash, t1.position, finalRotation) as ParticleSystem;
 				Flash.transform.parent = transform;
 
-				originalPoint = t2.rotation.eulerAngles;
-				rotationVector = new Vector3(originalPoint.x, originalPoint.y, originalPoint.z);
-				finalRotation  = Quaternion.Euler(rotationVector);
+				finalRotation  = Quaternion.Euler(t2.rotation.eulerAngles);
 				Flash = Instantiate(MuzzleFlash, t2.position, finalRotation) as ParticleSystem;
 				Flash.transform.parent = transform;
 			}

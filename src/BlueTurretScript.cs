@@ -114,15 +114,11 @@ public class BlueTurretScript : MonoBehaviour {
 			muzzleFlashTimer = 0; 
 			
 			if(target != null) {
-				Vector3 euler = BarrelTip.rotation.eulerAngles; 
-				euler = new Vector3(euler.x,euler.y,euler.z); 
-				Quaternion rotation = Quaternion.Euler(euler); 
+				Quaternion rotation = Quaternion.Euler(BarrelTip.rotation.eulerAngles); 
 				ParticleSystem flare = (ParticleSystem)Instantiate(MuzzleFlash,BarrelTip.position,rotation);
 				flare.transform.parent = transform; 
 				
-				euler = BarrelTip2.rotation.eulerAngles; 
-				euler = new Vector3(euler.x,euler.y,euler.z); 
-				rotation = Quaternion.Euler(euler); 
+				rotation = Quaternion.Euler(BarrelTip2.rotation.eulerAngles); 
 				flare = (ParticleSystem)Instantiate(MuzzleFlash,BarrelTip2.position,rotation);
 				flare.transform.parent = transform; 
 			}

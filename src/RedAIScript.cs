@@ -129,10 +129,8 @@ public class RedAIScript : MonoBehaviour {
 			muzzleFlashTimer = 0f;
 			if (target != null) { 
 				ParticleSystem muzzleFlash;
-				Vector3 crotch = BarrelTip.rotation.eulerAngles;
-				crotch = new Vector3(crotch.x, crotch.y, crotch.z);
-				Quaternion hips = Quaternion.Euler(crotch);
-				muzzleFlash = Instantiate(MuzzleFlash, BarrelTip.position, hips) as ParticleSystem;
+				Quaternion spawnRotation = Quaternion.Euler(BarrelTip.rotation.eulerAngles);
+				muzzleFlash = Instantiate(MuzzleFlash, BarrelTip.position, spawnRotation) as ParticleSystem;
 				muzzleFlash.transform.parent = transform;
             }
 		}else {

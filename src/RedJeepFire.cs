@@ -188,9 +188,7 @@ public class RedJeepFire : MonoBehaviour {
 			muzzleFlashTimer = 0f;
 			if (target != null) {
 				ParticleSystem muzzleFlash;
-				Vector3 orientation = BarrelTip.rotation.eulerAngles;
-				orientation = new Vector3(orientation.x, orientation.y, orientation.z);
-				Quaternion spawnRotation = Quaternion.Euler(orientation);
+				Quaternion spawnRotation = Quaternion.Euler(BarrelTip.rotation.eulerAngles);
 				muzzleFlash = Instantiate(MuzzleFlash, BarrelTip.position, spawnRotation) as ParticleSystem;
 				muzzleFlash.transform.parent = transform;
 				muzzleFlash = Instantiate(MuzzleFlash, BarrelTip2.position, spawnRotation) as ParticleSystem;
