@@ -73,9 +73,8 @@ public class BlueAIScript : MonoBehaviour
             // not tagged Shield, counts as line of sight.
             Vector3 position = transform.position + Vector3.up / 2;
             Vector3 direction = Vector3.Normalize(enemy.transform.position - transform.position);
-            float maxDistance = weaponRange;
             RaycastHit hit;
-            if (Physics.Raycast(position, direction, out hit, maxDistance, layerMask))
+            if (Physics.Raycast(position, direction, out hit, weaponRange, layerMask))
             {
                 if (hit.transform == enemy.transform) target = enemy.transform;
                 else if (hit.transform.parent != null && hit.transform.tag != "Shield" && hit.transform.parent.transform == enemy.transform) target = enemy.transform;

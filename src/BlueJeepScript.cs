@@ -444,10 +444,9 @@ public class BlueJeepScript : MonoBehaviour {
 			//Send a jink vector if there's an enemy base in front of us within weapon range
 			Vector3 origin = transform.position + Vector3.up / 2f;
 			Vector3 direction = transform.forward;
-			float searchrange = weaponRange;
 			RaycastHit baseHit;
 
-			if(Physics.Raycast(origin, direction, out baseHit, searchrange) 
+			if(Physics.Raycast(origin, direction, out baseHit, weaponRange) 
 				&& baseHit.transform.tag == "EnemyBase"){
 
 				// The backup point is 0.4 past the base surface along the line from the launcher,
@@ -655,9 +654,8 @@ public class BlueJeepScript : MonoBehaviour {
 			Ray beam = new Ray(transform.position + Vector3.up / 2f, //Target imaginary victim from turret  + HP
 				Vector3.Normalize(thing.transform.position - transform.position));
 
-				float searchrange = weaponRange;
 				RaycastHit beamHit;
-				if(Physics.Raycast(beam,out beamHit, searchrange, layerMask)){ //Only target within range
+				if(Physics.Raycast(beam,out beamHit, weaponRange, layerMask)){ //Only target within range
 
 					// A hit on the target or on a direct child counts as line of sight; deeper
 					// children do not.

@@ -89,10 +89,9 @@ public class BlueTankScript : MonoBehaviour {
 			
 			Vector3 position = transform.position + Vector3.up/2; 
 			Vector3 forward = Vector3.Normalize(target.transform.position - transform.position); 
-			float distance = weaponRange;
 			RaycastHit hit;
 			
-			if(Physics.Raycast(position,forward,out hit, distance) && hit.transform == target.transform) {
+			if(Physics.Raycast(position,forward,out hit, weaponRange) && hit.transform == target.transform) {
 				tankAnimator.target = target.transform;
 				
 				foreach(GameObject enemy in enemies) {

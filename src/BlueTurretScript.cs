@@ -75,10 +75,9 @@ public class BlueTurretScript : MonoBehaviour {
 			
 			Vector3 position = transform.position + Vector3.up/2; 
 			Vector3 forward = Vector3.Normalize(enemyToCheck.transform.position - transform.position); 
-			float distance = weaponRange;
 			RaycastHit hit;
 			
-			if(Physics.Raycast(position,forward,out hit, distance) && hit.transform == enemyToCheck.transform) {
+			if(Physics.Raycast(position,forward,out hit, weaponRange) && hit.transform == enemyToCheck.transform) {
 				target = enemyToCheck.transform; 
 			}
 			

@@ -79,11 +79,10 @@ public class RedAIScript : MonoBehaviour {
 			// ground.
 			Vector3 raystart = transform.position + Vector3.up / 2f;
 			Vector3 raydir = Vector3.Normalize(possibleTarget.transform.position - transform.position);
-			float raylength = weaponRange;
 
 			RaycastHit hit;
 
-			if (Physics.Raycast (raystart, raydir, out hit, raylength, layerMask)){
+			if (Physics.Raycast (raystart, raydir, out hit, weaponRange, layerMask)){
                 
 				// A hit on a child collider also counts unless the child is tagged "Shield", so a
 				// target behind its own shield is not picked.

@@ -96,9 +96,8 @@ public class RedJeepFire : MonoBehaviour {
 			// base.
 			Vector3 origin = transform.position + Vector3.up/2;
 			Vector3 direction = Vector3.Normalize(targetObject.transform.position - transform.position);
-			float maxDistanceDelta = weaponRange;
 			RaycastHit hit;
-			if (Physics.Raycast(origin, direction, out hit, maxDistanceDelta, layerMask)) {
+			if (Physics.Raycast(origin, direction, out hit, weaponRange, layerMask)) {
 				if (hit.transform == targetObject.transform) {
 					target = targetObject.transform;
 				} else if (hit.transform.parent != null && hit.transform.tag != "Shield" && hit.transform.parent.transform == targetObject.transform) {

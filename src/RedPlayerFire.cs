@@ -55,9 +55,8 @@ public class RedPlayerFire : MonoBehaviour {
 			if (Vector3.Distance(targetObject.transform.position, transform.position) > weaponRange) {continue;}
 			Vector3 origin = transform.position + Vector3.up/2;
 			Vector3 direction = Vector3.Normalize(targetObject.transform.position - transform.position);
-			float maxDistanceDelta = weaponRange;
 			RaycastHit hit;
-			if (Physics.Raycast(origin, direction, out hit, maxDistanceDelta)) {
+			if (Physics.Raycast(origin, direction, out hit, weaponRange)) {
 				if (hit.transform == targetObject.transform) {
 					target = targetObject.transform;
 				} else if (hit.transform.parent != null && hit.transform.parent.transform == targetObject.transform) {

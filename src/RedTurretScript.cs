@@ -64,9 +64,8 @@ public class RedTurretScript : MonoBehaviour {
 			if (Vector3.Distance(targetObject.transform.position, transform.position) > weaponRange) {continue;}
 			Vector3 origin = transform.position + Vector3.up/2;
 			Vector3 direction = Vector3.Normalize(targetObject.transform.position - transform.position);
-			float maxDistanceDelta = weaponRange;
 			RaycastHit hit;
-			if (Physics.Raycast(origin, direction, out hit, maxDistanceDelta)) {
+			if (Physics.Raycast(origin, direction, out hit, weaponRange)) {
 				// Unlike the vehicles, only a hit on the target's own collider counts; child
 				// colliders block it.
 				if (hit.transform == targetObject.transform) {
