@@ -57,8 +57,8 @@ public class BlueTankScript : MonoBehaviour {
 		
 		tankAnimator.target = null;
 		
-		float currentDot = (0);
-		float highestLevel = (0);
+		float currentDot = 0;
+		float highestLevel = 0;
 		
 		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 		
@@ -95,7 +95,7 @@ public class BlueTankScript : MonoBehaviour {
 				tankAnimator.target = target.transform;
 				
 				foreach(GameObject enemy in enemies) {
-					enemy.transform.GetComponent<InitializeAI>().HideHealthbar();; 
+					enemy.transform.GetComponent<InitializeAI>().HideHealthbar(); 
 					}
 				if(target.transform.GetComponent<InitializeAI>() != null) target.transform.GetComponent<InitializeAI>().ShowHealthbar(); 
 				
@@ -108,7 +108,6 @@ public class BlueTankScript : MonoBehaviour {
 	
 		Vector3 position;
 		ParticleSystem flare;
-		ParticleSystem hit;
 		RaycastHit hitInfo; 
 		Vector3 forward;
 		Ray ray; 
@@ -126,7 +125,7 @@ public class BlueTankScript : MonoBehaviour {
 			// starting with "Enemy".
 			if(Physics.Raycast(ray,out hitInfo,weaponRange) && hitInfo.transform.tag == "Enemy") {
 				hitInfo.transform.gameObject.GetComponent<HealthScript>().TakeDamage(cannonDamage); 
-				hit = (ParticleSystem)Instantiate(HitFlash,hitInfo.point,transform.rotation);
+				Instantiate(HitFlash,hitInfo.point,transform.rotation);
 			}
 			
 		}
@@ -140,7 +139,7 @@ public class BlueTankScript : MonoBehaviour {
 			ray = new Ray(position + forward/2,forward);
 			if(Physics.Raycast(ray,out hitInfo,weaponRange) && hitInfo.transform.tag.StartsWith("Enemy")) {
 				hitInfo.transform.gameObject.GetComponent<HealthScript>().TakeDamage(cannonDamage); 
-				hit = (ParticleSystem)Instantiate(HitFlash,hitInfo.point,transform.rotation);
+				Instantiate(HitFlash,hitInfo.point,transform.rotation);
 			}
 		}
 	}
@@ -190,11 +189,11 @@ public class BlueTankScript : MonoBehaviour {
 	void PreventFlipping() {
 		float localZ = transform.localEulerAngles.z;
 		if(localZ > 45 && localZ < 180) {
-			transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,transform.localEulerAngles.y,(45)); 
+			transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,transform.localEulerAngles.y,45); 
 			return; 
 		}
 		if(localZ < 315 && localZ >= 180) {
-			transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,transform.localEulerAngles.y,(315)); 	
+			transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,transform.localEulerAngles.y,315); 	
 			return; 
 		}
 	}

@@ -67,7 +67,7 @@ public class CommandTracker : MonoBehaviour {
 	void Update () {
 		if (mainCam == null) return;
 		// A camera depth of -1 is treated as inactive, so D-pad orders are ignored then.
-		if (mainCam.depth == (float)-1) return;
+		if (mainCam.depth == -1) return;
 		if (noShields) return;
 
 		// Each lock makes a held button fire its order once; releasing it clears the lock.

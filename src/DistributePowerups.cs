@@ -14,8 +14,8 @@ public class DistributePowerups : MonoBehaviour {
 		foreach (GameObject obj in GameObject.FindGameObjectsWithTag("NeutralOutpost")) {
 			// Offsets are along the outpost's own up axis, 8.5 units each way, plus half a unit of
 			// world height.
-			GameObject A = (GameObject)Instantiate(Health, obj.transform.position + obj.transform.up * 8.5f + Vector3.up * .5f, Quaternion.identity);
-			GameObject B = (GameObject)Instantiate(Ammo, obj.transform.position + obj.transform.up * -8.5f + Vector3.up * .5f, Quaternion.identity);
+			Instantiate(Health, obj.transform.position + obj.transform.up * 8.5f + Vector3.up * .5f, Quaternion.identity);
+			Instantiate(Ammo, obj.transform.position + obj.transform.up * -8.5f + Vector3.up * .5f, Quaternion.identity);
 		}
 		this.enabled = false;
 	}

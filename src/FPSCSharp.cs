@@ -38,7 +38,7 @@ public class FPSCSharp : MonoBehaviour
 		++frames;
 		if (timeLeft <= 0.0)
 		{
-			text.text = "FPS: " + (accum / frames).ToString("f0") + " : " + SystemInfo.graphicsDeviceName.ToString();
+			text.text = "FPS: " + (accum / frames).ToString("f0") + " : " + SystemInfo.graphicsDeviceName;
 			
 			timeLeft = updateInterval;
 			accum = 0.0f;

@@ -208,7 +208,7 @@ public class HealthScript : MonoBehaviour
         // create cool explosion 
         if (Explosion != null)
         {
-            ParticleSystem instantiatedParticleSystem = (ParticleSystem)Instantiate(Explosion, transform.position, transform.rotation);
+            Instantiate(Explosion, transform.position, transform.rotation);
         }
 
         if (gameObject.tag.Equals("BlueAI"))

@@ -31,7 +31,7 @@ public class InitializeAI : MonoBehaviour {
     {
         // Bar height scales with the object's vertical scale. Example: BarHeight 5.5 and scale y 2
         // gives 11 units up.
-        myHealthBar = (GameObject)Instantiate(healthbar, transform.position + Vector3.up * BarHeight * transform.localScale.y, Quaternion.Euler(0, 0, 0));
+        myHealthBar = (GameObject)Instantiate(healthbar, transform.position + Vector3.up * BarHeight * transform.localScale.y, Quaternion.identity);
         // Parenting makes the bar follow the unit; the local scale set after parenting is the
         // bar's size relative to the unit.
         myHealthBar.transform.parent = transform;

@@ -72,10 +72,9 @@ public class MoveBlueAI : MonoBehaviour {
         }
         Vector3 dir = transform.forward;
         Vector3 refVector = Vector3.Cross(Vector3.up, dir);
-        Vector3 targ  = worldDeltaPos;
-        float angle = Vector3.Angle(targ, dir);
+        float angle = Vector3.Angle(worldDeltaPos, dir);
         // A positive sign means the target lies to the right of the current heading.
-        float sign = Mathf.Sign(Vector3.Dot(targ, refVector));
+        float sign = Mathf.Sign(Vector3.Dot(worldDeltaPos, refVector));
         float finalAngle = sign * angle;
         float threshold = 15;
 

@@ -80,9 +80,8 @@ public class MoveRedJeep : MonoBehaviour {
 		// perp points to the right of forward, so the dot product's sign tells whether the target
 		// lies right or left.
 		Vector3 perp = Vector3.Cross(Vector3.up, fwd);
-		Vector3 targetDir = (desiredMove);
-		float angle = Vector3.Angle(targetDir, fwd);
-		float sign = Mathf.Sign(Vector3.Dot(targetDir, perp));
+		float angle = Vector3.Angle(desiredMove, fwd);
+		float sign = Mathf.Sign(Vector3.Dot(desiredMove, perp));
 		float angleSigned = sign * angle;
 		// Dead band in degrees: within plus or minus 10 the wheels straighten, outside it they
 		// turn fully to 30 degrees.

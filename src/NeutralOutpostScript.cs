@@ -234,7 +234,7 @@ public class NeutralOutpostScript : MonoBehaviour {
 	void TurnYellow(){
 		if(IsRed || IsBlue)
 		{
-			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>() as Renderer[];
+			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
 			foreach (Renderer r in renderers){
 				// Turret renderers are skipped, so turrets keep their own textures;
 				// NeutralTurretScript tags them for this.
@@ -253,7 +253,7 @@ public class NeutralOutpostScript : MonoBehaviour {
 		buildMeterScript.SetActive(BuildPct);
 		if(!IsBlue)
 		{
-			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>() as Renderer[];
+			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
 			foreach (Renderer r in renderers){
 				if(r.tag != "Turret"){
 					r.material.mainTexture = Resources.Load <Texture2D> ("blue1");
@@ -267,7 +267,7 @@ public class NeutralOutpostScript : MonoBehaviour {
 	void TurnRed(){
 		if(!IsRed)
 		{
-			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>() as Renderer[];
+			Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
 			foreach (Renderer r in renderers){
 				if(r.tag != "Turret"){
 					r.material.mainTexture = Resources.Load <Texture2D> ("red1");

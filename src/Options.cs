@@ -27,13 +27,13 @@ public class Options : MonoBehaviour
 		arrowsLeft = Resources.Load <Texture2D> ("MenuAssets/arrowsleft");
 		arrowsRight = Resources.Load <Texture2D> ("MenuAssets/arrowsright") ;
 
-		left1 = new Rect(new Rect(Screen.width*0.2f, Screen.height * .35f, Screen.width *.1f, Screen.height *.1f));
+		left1 = new Rect(Screen.width*0.2f, Screen.height * .35f, Screen.width *.1f, Screen.height *.1f);
 		right1 = new Rect(Screen.width*0.7f, Screen.height * .35f, Screen.width *.1f, Screen.height *.1f);
 
-		left2 = new Rect(new Rect(Screen.width*0.2f, Screen.height * .45f, Screen.width *.1f, Screen.height *.1f));
+		left2 = new Rect(Screen.width*0.2f, Screen.height * .45f, Screen.width *.1f, Screen.height *.1f);
 		right2 = new Rect(Screen.width*0.7f, Screen.height * .45f, Screen.width *.1f, Screen.height *.1f);
 
-		left3 = new Rect(new Rect(Screen.width*0.2f, Screen.height * .55f, Screen.width *.1f, Screen.height *.1f));
+		left3 = new Rect(Screen.width*0.2f, Screen.height * .55f, Screen.width *.1f, Screen.height *.1f);
 		right3 = new Rect(Screen.width*0.7f, Screen.height * .55f, Screen.width *.1f, Screen.height *.1f);
 
 		clickSFX = (AudioClip) Resources.Load("Click");

@@ -86,7 +86,6 @@ public class RedPlayerFire : MonoBehaviour {
 		ParticleSystem muzzleFlash;
 		muzzleFlash = (ParticleSystem)Instantiate(MuzzleFlash, BarrelTip.position, BarrelTip.rotation);
 		muzzleFlash.transform.parent = transform;
-		ParticleSystem hitFlash;
 		RaycastHit hit;
 		// Not normalized, so the ray start is pushed halfway toward the target and the 40 unit
 		// range is measured from there.
@@ -96,7 +95,7 @@ public class RedPlayerFire : MonoBehaviour {
 			// Any tag containing "Blue" takes a full hit, except "Shield".
 			if (hit.transform.tag.Contains("Blue") && hit.transform.tag != "Shield") {
 				hit.transform.gameObject.GetComponentInParent<HealthScript>().TakeDamage(Stats.redPlayerDamage);
-				hitFlash = Instantiate(HitFlash, hit.point, transform.rotation) as ParticleSystem;
+				Instantiate(HitFlash, hit.point, transform.rotation);
 			}
 		}
 		reloaded = false;

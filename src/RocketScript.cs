@@ -95,7 +95,7 @@ public class RocketScript : MonoBehaviour {
 		}
 		
 		//blow up
-		ParticleSystem good = (ParticleSystem) Instantiate (Explosion, transform.position, transform.rotation);
+		Instantiate (Explosion, transform.position, transform.rotation);
 		if (!isRed)
 		{
 			AudioSource.PlayClipAtPoint(boom, transform.position, Stats.soundEffectsVolume*0.9f);

@@ -81,7 +81,7 @@ public class SpawnRedAI : MonoBehaviour {
 	
 	void SpawnUnit ()
 	{
-		GameObject newUnit = (GameObject) (Instantiate(unit, spawnPos, transform.rotation));
+		GameObject newUnit = (GameObject)Instantiate(unit, spawnPos, transform.rotation);
 		newUnit.transform.Rotate(spawnRot);
 		newUnit.GetComponent<HealthScript>().SetUniqueID(transform.position);
 	}
