@@ -36,8 +36,8 @@ public class AnalyticsTracker : MonoBehaviour
 	/// <summary>
 	/// Maps a build index to a level name. Indices outside 0 to 17 leave lvlName as it was.
 	/// </summary>
-	private static void ProcessString(int x) {
-		switch(x) {
+	private static void SetLevelName(int buildIndex) {
+		switch(buildIndex) {
 			case 0: lvlName = "Basics"; break;
 			case 1: lvlName = "Gravel Canyon"; break;
 			case 2: lvlName = "Squirrel Valley"; break;
@@ -75,11 +75,11 @@ public class AnalyticsTracker : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Sends one custom event with the level name and match time; the name comes from ProcessString
+	/// Sends one custom event with the level name and match time; the name comes from SetLevelName
 	/// through the shared static field.
 	/// </summary>
 	public static void TrackWin(int buildIndex, float time) {
-		ProcessString(buildIndex);
+		SetLevelName(buildIndex);
 		string eventName = "Level Complete";
 		IDictionary<string, object> eventValues 
 			= new Dictionary<string, object>();

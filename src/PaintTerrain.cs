@@ -23,7 +23,7 @@ public class PaintTerrain : MonoBehaviour {
 				
 				// The heightmap is sampled with y and x swapped, matching the [x, y] order used
 				// when writing map below.
-				float const1 = terrainData.GetHeight(Mathf.RoundToInt(y_01 * terrainData.heightmapHeight),Mathf.RoundToInt(x_01 * terrainData.heightmapWidth));
+				float height = terrainData.GetHeight(Mathf.RoundToInt(y_01 * terrainData.heightmapHeight),Mathf.RoundToInt(x_01 * terrainData.heightmapWidth));
 				
 				Vector3 normal = terrainData.GetInterpolatedNormal(y_01,x_01);
 				 
@@ -31,26 +31,26 @@ public class PaintTerrain : MonoBehaviour {
 				
 				float[] splat = new float[terrainData.alphamapLayers];
 				
-				if(const1 >= 6.05){
+				if(height >= 6.05){
 					splat[1] = 1;
 				}
 				
-				if(const1 < 5.95f && const1 >= 0.05f){
+				if(height < 5.95f && height >= 0.05f){
 					// Between 0.05 and 5.95 the mix blends linearly, e.g. height 2.95 gives half
 					// layer 1 and half layer 2.
-					float x1 = Mathf.Clamp01(const1/5.9f);
+					float x1 = Mathf.Clamp01(height/5.9f);
 					splat[2] = 1 - x1;
 					splat[1] = x1;
 				}
-				if(const1 < 6.05f && const1 >= 5.95f){
+				if(height < 6.05f && height >= 5.95f){
 					splat[0] = 1;
 				}
-				if(const1 < 0.05f){
+				if(height < 0.05f){
 					splat[2] = 1;
 				}
-				if(const1 >= 6.05f && const1 < 7.55f){
+				if(height >= 6.05f && height < 7.55f){
 					// From 6.05 to 7.55 layer 0 fades into layer 1, e.g. height 6.8 gives t 0.5.
-					float t = ((const1-6.05f)/1.5f);
+					float t = ((height-6.05f)/1.5f);
 					splat[0] = 1-t;
 					splat[1] = t;
 				}

@@ -20,7 +20,7 @@ public class PaintTerrain2 : MonoBehaviour {
 				float y_01 = (float)y/(float)terrainData.alphamapHeight;
 				float x_01 = (float)x/(float)terrainData.alphamapWidth;
 				
-				float const1 = terrainData.GetHeight(Mathf.RoundToInt(y_01 * terrainData.heightmapHeight),Mathf.RoundToInt(x_01 * terrainData.heightmapWidth));
+				float height = terrainData.GetHeight(Mathf.RoundToInt(y_01 * terrainData.heightmapHeight),Mathf.RoundToInt(x_01 * terrainData.heightmapWidth));
 				
 				Vector3 normal = terrainData.GetInterpolatedNormal(y_01,x_01);
 				 
@@ -28,25 +28,25 @@ public class PaintTerrain2 : MonoBehaviour {
 				
 				float[] splat = new float[terrainData.alphamapLayers];
 				
-				if(const1 > 6)
+				if(height > 6)
 				{
 					splat[1] = 1;
 				}
-				if(const1 < 6 && const1 > 0.05f)
+				if(height < 6 && height > 0.05f)
 				{
 					// Between 0.05 and 6, layer 0 rises with height, e.g. height 3 gives half of
 					// each layer.
-					float x1 = const1/6;
+					float x1 = height/6;
 					splat[0] = x1;
 					splat[1] = 1-x1;
 				}
 				// This band overrides the blend and adds layer 0 on top, so after normalising 5.95
 				// to 6 is mostly layer 0.
-				if(const1 < 6.05f && const1 > 5.95f)
+				if(height < 6.05f && height > 5.95f)
 				{
 					splat[0] = 1;
 				}
-				if(const1 <= 0.05f)
+				if(height <= 0.05f)
 				{
 				 	splat[0] = 1;
 				}

@@ -20,7 +20,7 @@ public class PaintTerrain3 : MonoBehaviour {
 				float y_01 = (float)y/(float)terrainData.alphamapHeight;
 				float x_01 = (float)x/(float)terrainData.alphamapWidth;
 				
-				float const1 = terrainData.GetHeight(Mathf.RoundToInt(y_01 * terrainData.heightmapHeight),Mathf.RoundToInt(x_01 * terrainData.heightmapWidth));
+				float height = terrainData.GetHeight(Mathf.RoundToInt(y_01 * terrainData.heightmapHeight),Mathf.RoundToInt(x_01 * terrainData.heightmapWidth));
 				
 				Vector3 normal = terrainData.GetInterpolatedNormal(y_01,x_01);
 
@@ -28,19 +28,19 @@ public class PaintTerrain3 : MonoBehaviour {
 
 				float[] splat = new float[terrainData.alphamapLayers];
 
-				if(const1 > 1f)
+				if(height > 1f)
 				{
 					splat[1] = 1;
 				}
-				else if(const1 <= 1f && const1 > 0.05f)
+				else if(height <= 1f && height > 0.05f)
 				{
 					// Between 0.05 and 1, layer 1 weight equals the height, e.g. 0.4 gives 40
 					// percent layer 1.
-					float x1 = const1/1f;
+					float x1 = height/1f;
 					splat[1] = x1;
 					splat[0] = 1-x1;
 				}
-				else if(const1 <= 0.05f)
+				else if(height <= 0.05f)
 				{
 					splat[0] = 1;
 				}

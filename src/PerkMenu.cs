@@ -712,8 +712,8 @@ public class PerkMenu : MonoBehaviour {
     }
 
     // scale a 1920x1080 layout rect to the screen
-    Rect DefineRect(float w, float h, float x, float y){
-    	return new Rect(Screen.width*w/1920f, Screen.height*h/1080f, Screen.width*x/1920f, Screen.height*y/1080f);}
+    Rect DefineRect(float x, float y, float width, float height){
+    	return new Rect(Screen.width*x/1920f, Screen.height*y/1080f, Screen.width*width/1920f, Screen.height*height/1080f);}
 
 
 	///DRAW GUI///

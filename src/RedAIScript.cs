@@ -180,8 +180,8 @@ public class RedAIScript : MonoBehaviour {
 			audioSource2.Play();
 		}
 
-		int numberOfEnemies = 0;
-		int numberOfAllies = 0;
+		int numberFiring = 0;
+		int numberNearby = 0;
 		
 		if (targetListManager.BluePlayer == null) { 
 			return;
@@ -201,29 +201,29 @@ public class RedAIScript : MonoBehaviour {
 			isFiring = false;
 		}
 
-		foreach (GameObject ally in targetListManager.BlueAI) { 
-			if (Vector3.Distance(ally.transform.position, playerPos) < distToThis) {
-				numberOfAllies++;
-				if (ally.GetComponent<BlueAIScript>().isFiring){
-					numberOfEnemies++;
+		foreach (GameObject enemy in targetListManager.BlueAI) { 
+			if (Vector3.Distance(enemy.transform.position, playerPos) < distToThis) {
+				numberNearby++;
+				if (enemy.GetComponent<BlueAIScript>().isFiring){
+					numberFiring++;
 				}
 			}
 		}
 		foreach (GameObject ally in targetListManager.RedAI) { 
 			if (Vector3.Distance(ally.transform.position, playerPos) < distToThis) {
-				numberOfAllies++;
+				numberNearby++;
 				if (ally.GetComponent<RedAIScript>().isFiring){
-					numberOfEnemies++;
+					numberFiring++;
 				}
 			}
 		}
 
-		if (numberOfAllies > 1) { 
+		if (numberNearby > 1) { 
 			audioSource2.Stop();
 		}
 
 
-		if (numberOfEnemies > 1){
+		if (numberFiring > 1){
 			audioSource.Stop();
 		}
 
